@@ -1,0 +1,9 @@
+using Dalnero.Platform;
+
+namespace Assets.gy
+{
+    class GameLogin
+    {
+        
+    }
+}

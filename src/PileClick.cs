@@ -1,0 +1,132 @@
+using com.dalnero.fishandblock;
+using UnityEngine;
+using System.Collections;
+
+public class PileClick : MonoBehaviour {
+  public dfTweenGroup tween;
+  
+  private bool isMouseDown = false;
+  
+  public dfTweenVector2 tween_in;
+  public dfTweenVector2 tween_out;
+  
+  public AudioSource clip;
+  
+  private bool isOutOfControl = false;
+  private dfControl _this;
+  
+  // Use this for initialization
+  void Start () {
+    if (tween == null) {
+      tween = this.GetComponent<dfTweenGroup> ();
+    }
+  }
+  
+  // Update is called once per frame
+  void Update () {
+  }
+  
+  public void OnClick(dfControl control, dfMouseEventArgs mouseEvent) {
+    if (tween.IsPlaying)
+      return;
+    
+    tween.Play();
+    StartCoroutine(coroutineListener());
+  }
+  
+  IEnumerator coroutineListener(){
+    while (true) {
+      if(tween.IsPlaying){
+        yield return null;
+      }else{
+        StopCoroutine("coroutineListener");
+        doClick();
+        break;
+      }
+    }
+  }
+  
+  public void OnMouseDown(dfControl control, dfMouseEventArgs mouseEvent) {
+    isMouseDown = true;
+    isOutOfControl = false;
+    
+    if (tween_in.IsPlaying || tween_out.IsPlaying)
+      return;
+    
+    tween_in.Play ();
+    StartCoroutine (tweenInListener ());
+    
+    multi_touch_manager instance = multi_touch_manager.Instance;
+    _this = control;
+    instance.add (_this);
+  }
+  
+  public void OnMouseUp(dfControl control, dfMouseEventArgs mouseEvent) {
+    isMouseDown = false;
+  }
+  
+  public void OnMouseMove(dfControl control, dfMouseEventArgs mouseEvent) {
+    if (isMouseDown && !Utils.isOutOfControl(control, mouseEvent))
+      isOutOfControl = true;
+  }
+  
+  IEnumerator tweenInListener(){
+    while (true) {
+      if(tween_in.IsPlaying){
+        yield return null;
+      }else{
+        StopCoroutine("tweenInListener");
+        if(!isMouseDown){
+          tween_out.Play ();
+          StartCoroutine (tweenOutListener ());
+        }else{
+          StartCoroutine (isMouseDownListener());
+        }
+        break;
+      }
+    }
+  }
+  
+  
+  IEnumerator tweenOutListener(){
+    while (true) {
+      if(tween_out.IsPlaying){
+        yield return null;
+      }else{
+        StopCoroutine("tweenOutListener");
+        doClick();
+        break;
+      }
+    }
+  }
+  
+  IEnumerator isMouseDownListener(){
+    while (true) {
+      if(isMouseDown){
+        if(isOutOfControl){
+          tween_out.Play();
+          multi_touch_manager.Instance.remove(_this);
+          StopCoroutine("isMouseDownListener");
+          break;
+        }
+        yield return null;
+      }else{
+        StopCoroutine("isMouseDownListener");
+        tween_out.Play ();
+        StartCoroutine (tweenOutListener ());
+        break;
+      }
+    }
+  }
+  
+  private void doClick()
+  {
+    if(multi_touch_manager.Instance.remove(_this) > 0)
+      return;
+
+    if (GameConfig.IsCanPlaySound)
+      clip.Play();
+
+    ShopControl.IAPshopping(0);
+  }
+}

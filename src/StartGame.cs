@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class StartGame : MonoBehaviour
+{
+
+    public void startGame()
+    {
+        MyLoading.toNextScene("Main");
+    }
+}
