@@ -46,6 +46,7 @@ public class GameVer : MonoBehaviour {
     }
     else {
       verState = (GameVerState)SaveUserData.ReadInt(key_saveLastVer, 1);
+      isLogicEnd = true;
     }
 	}
 

@@ -113,6 +113,10 @@ public sealed class Main : MonoBehaviour
 	public bool 			setting;
 
 	public int 				die;
+	// the fish type that always counts in this level (none)
+	public int 				CurLevelFishID = -1;
+	// the game is over
+	public bool IsNowEnd { get { return die != 0; } }
 
 	public bool 			soundEnable;
 
