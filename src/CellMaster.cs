@@ -826,7 +826,7 @@ public sealed class CellMaster : MonoBehaviour
 						if (Main.Instance.curNum - group.Count < 0) {
 							return;
 						}
-						if (typeID != 2 || group.Count !=2) {
+						if (typeID != tutorialsTaskType || group.Count > tutorialsTaskNum) {
 							
 							return;
 						}

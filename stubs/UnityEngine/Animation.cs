@@ -165,13 +165,11 @@ namespace UnityEngine
             if (current != null) current.Stop();
             current = new AnimationState { name = name, clip = c, enabled = true, weight = 1f };
         }
-        public void ResetTrigger(string name) { }
         public void SetInteger(string name, int v) { parameters[name] = v; }
         public void SetFloat(string name, float v) { parameters[name] = v; }
         public void SetBool(string name, bool v) { parameters[name] = v; }
         public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
         public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0f; }
         public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
-        public bool IsPlaying(string name) { return current != null && current.enabled && current.name == name; }
     }
 }

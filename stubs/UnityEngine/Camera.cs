@@ -11,13 +11,12 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public bool orthographic = true;
-        public float orthographicSize = 5f, fieldOfView = 60f, depth, nearClipPlane = 0.3f, farClipPlane = 1000f;
+        public float orthographicSize = 5f, fieldOfView = 60f, depth;
         public int cullingMask = -1;
         public Color backgroundColor = Color.black;
         float aspectValue = -1f;
 
         public float aspect { get { return aspectValue > 0 ? aspectValue : (float)Screen.width / Screen.height; } set { aspectValue = value; } }
-        public void ResetAspect() { aspectValue = -1f; }
         public int pixelWidth { get { return Screen.width; } }
         public int pixelHeight { get { return Screen.height; } }
 
@@ -30,7 +29,6 @@ namespace UnityEngine
                     .Where(c => c.enabled && c.gameObject.activeInHierarchy).OrderBy(c => c.id).ToArray();
             }
         }
-        public static int allCamerasCount { get { return allCameras.Length; } }
         public static Camera main { get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); } }
         public static Camera mainCamera { get { return main; } }
 

@@ -4,14 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27, Home = 278, Menu = 319 }
+    public enum KeyCode { None = 0, Escape = 27, Home = 278 }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId, tapCount;
-        public Vector2 position, deltaPosition;
-        public float deltaTime;
+        public int fingerId;
+        public Vector2 position;
         public TouchPhase phase;
     }
 
@@ -20,7 +19,6 @@ namespace UnityEngine
         class Pointer { public Vector2 pos; public bool held; public int downFrame = -1, upFrame = -1; }
         static readonly Dictionary<KeyCode, int> keyFrames = new Dictionary<KeyCode, int>();
         static readonly Pointer mouse = new Pointer(), touch = new Pointer();
-        public static bool multiTouchEnabled = true;
 
         static int last;
         static int Next { get { Sync(); return Time.frameCount + 1; } }
@@ -59,7 +57,7 @@ namespace UnityEngine
         public static Touch GetTouch(int i)
         {
             TouchPhase phase = Now(touch.downFrame) ? TouchPhase.Began : Now(touch.upFrame) ? TouchPhase.Ended : TouchPhase.Stationary;
-            return new Touch { position = touch.pos, phase = phase, tapCount = 1 };
+            return new Touch { position = touch.pos, phase = phase };
         }
         public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
     }

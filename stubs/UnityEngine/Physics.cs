@@ -82,7 +82,6 @@ namespace UnityEngine
     {
         public Vector2 size = Vector2.one;
         public Vector2 offset;
-        public Vector2 center { get { return offset; } set { offset = value; } }
         public override Bounds bounds
         {
             get { Vector3 s = transform.lossyScale; return new Bounds(WorldCenter(offset), new Vector3(Mathf.Abs(size.x * s.x), Mathf.Abs(size.y * s.y), 0)); }
@@ -93,21 +92,17 @@ namespace UnityEngine
     {
         public float radius = 0.5f;
         public Vector2 offset;
-        public Vector2 center { get { return offset; } set { offset = value; } }
         float WorldRadius { get { Vector3 s = transform.lossyScale; return radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Abs(s.y)); } }
         public override Bounds bounds { get { float r = WorldRadius * 2; return new Bounds(WorldCenter(offset), new Vector3(r, r, 0)); } }
         public override bool OverlapPoint(Vector2 p) { return (p - (Vector2)WorldCenter(offset)).magnitude <= WorldRadius; }
     }
 
-    public enum ForceMode2D { Force, Impulse }
-
     public class Rigidbody2D : Component
     {
-        public float mass = 1f, gravityScale = 1f, angularVelocity, drag, angularDrag = 0.05f;
+        public float mass = 1f, gravityScale = 1f, angularVelocity;
         public Vector2 velocity;
-        public bool isKinematic, fixedAngle;
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
-        public void AddForce(Vector2 force, ForceMode2D mode) { velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f); }
+        public bool isKinematic;
+        public void AddForce(Vector2 force) { velocity += force / mass * Time.fixedDeltaTime; }
         public void AddTorque(float torque) { angularVelocity += torque / mass * Time.fixedDeltaTime; }
     }
 
@@ -133,7 +128,6 @@ namespace UnityEngine
             Collider2D c = OverlapPoint(origin);
             return new RaycastHit2D { collider = c, point = origin };
         }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction); }
     }
 
     // Trigger bookkeeping: each frame, the pairs of live colliders (at least one a trigger) whose bounds meet

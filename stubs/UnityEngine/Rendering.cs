@@ -21,10 +21,7 @@ namespace UnityEngine
             }
             set { sharedMaterial = value; ownMaterial = true; }
         }
-        public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
-        public Material[] sharedMaterials { get { return new[] { sharedMaterial }; } set { sharedMaterial = value.Length > 0 ? value[0] : null; } }
         public Bounds bounds { get { return new Bounds(transform.position, Abs(Vector3.Scale(size, transform.lossyScale))); } }
-        public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
         internal static Vector3 Abs(Vector3 v) { return new Vector3(Mathf.Abs(v.x), Mathf.Abs(v.y), Mathf.Abs(v.z)); }
     }
 
@@ -46,10 +43,9 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public void SetColor(string property, Color c) { colors[property] = c; }
         public Color GetColor(string property) { Color c; return colors.TryGetValue(property, out c) ? c : Color.white; }
-        public bool HasProperty(string property) { return colors.ContainsKey(property); }
     }
 
-    public class Shader : Object { public static Shader Find(string name) { return new Shader { name = name }; } }
+    public class Shader : Object { }
     public class Texture : Object { public int width, height; }
     public class Texture2D : Texture { public Texture2D(int width, int height) { this.width = width; this.height = height; } }
     public class Sprite : Object { }
