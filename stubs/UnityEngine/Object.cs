@@ -86,6 +86,7 @@ namespace UnityEngine
                 Component n = go.AddComponentInternal(c.GetType());
                 if (c is Behaviour) ((Behaviour)n).enabledValue = ((Behaviour)c).enabledValue;
                 map[c] = n;
+                EngineLoop.QueueAwake(n);
             }
             foreach (Transform child in src.transform.children.ToArray()) CopyTree(child.gameObject, t, map);
             return go;
