@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class Player
@@ -40,7 +41,6 @@ public static class Player
         var box = dfControl.FindVisible(name) as dfTextbox;
         if (box == null) throw new ArgumentException("no visible textbox named " + name);
         box.Text = text;
-        ReflectionExtensions.Signal(box.gameObject, "OnTextChanged", box, text);
     }
 
     public static void Key(string name)
@@ -59,18 +59,27 @@ public static class Player
     {
         var o = new StringWriter();
         o.WriteLine("scene " + Application.loadedLevelName);
-        foreach (dfControl c in dfControl.AllVisible())
-        {
-            int depth = 0;
-            for (dfControl p = c.Parent; p != null; p = p.Parent) depth++;
-            string text = c is dfLabel ? ((dfLabel)c).Text : c is dfButton ? ((dfButton)c).Text : c is dfTextbox ? ((dfTextbox)c).Text : c is dfRichTextLabel ? ((dfRichTextLabel)c).Text : null;
-            string sprite = c is dfButton ? ((dfButton)c).BackgroundSprite : c is dfSprite ? ((dfSprite)c).SpriteName : null;
-            o.WriteLine(new string(' ', 2 * depth) + c.name + (string.IsNullOrEmpty(text) ? "" : " \"" + text + "\"") + (string.IsNullOrEmpty(sprite) ? "" : " [" + sprite + "]")
-                + (c is dfCheckbox ? (((dfCheckbox)c).IsChecked ? " (checked)" : " (unchecked)") : ""));
-        }
-        foreach (tk2dTextMesh t in EngineLoop.SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<tk2dTextMesh>()))
+        dfControl[] shown = dfControl.AllVisible();
+        foreach (dfControl c in shown) if (c.Parent == null) Print(o, c.transform, shown, 0);
+        var all = (System.Collections.Generic.IEnumerable<GameObject>)typeof(EngineLoop).GetMethod("SceneObjects", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        foreach (tk2dTextMesh t in all.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<tk2dTextMesh>()))
             o.WriteLine("text " + t.name + " \"" + t.text + "\"");
         MainScene.Show(o);
         return o.ToString();
+    }
+
+    // A shown control and, indented under it, the shown controls inside it.
+    static void Print(TextWriter o, Transform t, dfControl[] shown, int depth)
+    {
+        dfControl c = t.GetComponent<dfControl>();
+        if (c != null && !shown.Contains(c)) return;
+        if (c != null)
+        {
+            string text = c is dfLabel ? ((dfLabel)c).Text : c is dfButton ? ((dfButton)c).Text : c is dfTextbox ? ((dfTextbox)c).Text : c is dfRichTextLabel ? ((dfRichTextLabel)c).Text : null;
+            string sprite = c is dfButton ? ((dfButton)c).BackgroundSprite : c is dfSprite ? ((dfSprite)c).SpriteName : null;
+            o.WriteLine(new string(' ', 2 * depth++) + c.name + (string.IsNullOrEmpty(text) ? "" : " \"" + text + "\"") + (string.IsNullOrEmpty(sprite) ? "" : " [" + sprite + "]")
+                + (c is dfCheckbox ? (((dfCheckbox)c).IsChecked ? " (checked)" : " (unchecked)") : ""));
+        }
+        foreach (Transform child in t) Print(o, child, shown, depth);
     }
 }
