@@ -1,5 +1,6 @@
 // The "Start" scene, built in code from the game's classes: the loaders, the objects kept across scene loads, the intro and the start menu.
 using System.Linq;
+using com.dalnero.fishandblock;
 using Dalnero.Platform;
 using UnityEngine;
 using static SceneKit;
@@ -36,8 +37,11 @@ public static class StartScene
         dfPanel reward = Reward(ui);
         dfPanel setting = Setting(ui);
         dfPanel naming = Ui<dfPanel>("pnNaming", ui, false), ranking = Ranking(ui);
-        Ui<dfTextbox>("name", naming);
-        Press<ranking_click2>("ok", naming, r => { r.naming = naming; r.ranking = ranking; });
+        dfTextbox typed = Ui<dfTextbox>("name", naming);
+        dfControl ok = Press<ranking_click2>("ok", naming, r => { r.naming = naming; r.ranking = ranking; }).GetComponent<dfControl>();
+        // The naming panel's confirm submits the typed name and the high score, then (as the ranking button) asks for the ranking.
+        ok.Click += (c, e) => Utils.submit(Utils.getDeviceId(), typed.Text, GameConfig.getHighScore().ToString());
+        ok.Click += GetRanking(ranking);
         Press<HideComponent>("close", naming, h => h.component = naming);
         Add<mask_click>(mask, m => { m.ranking = ranking; m.setting = setting; m.reward = reward; m.shop = shop; m.naming = naming; });
 
@@ -64,7 +68,7 @@ public static class StartScene
             c.setting = setting; c.mask = mask;
             c.musicSwitch = Find<dfButton>(setting, "music"); c.effectSwitch = Find<dfButton>(setting, "sound"); c.tutorialSwitch = Find<dfButton>(setting, "tutorial");
         });
-        Press<RankingClick>("ranking", menu, c => { c.mask = mask; c.ranking = ranking; c.naming = naming; });
+        Press<RankingClick>("ranking", menu, c => { c.mask = mask; c.ranking = ranking; c.naming = naming; }).GetComponent<dfControl>().Click += GetRanking(ranking);
         Press<MoreGame>("more", menu);
 
         // The intro: logo, music, the update windows, water drops (a resource prefab whose clip event plays the drop sound).
@@ -92,6 +96,12 @@ public static class StartScene
     }
 
     static T Find<T>(Component root, string path) { return root.transform.Find(path).GetComponent<T>(); }
+
+    // Fills the ranking panel's scroll panel from the server, rows alternating the odd and even row panels.
+    static dfMouseEventHandler GetRanking(dfPanel ranking)
+    {
+        return (c, e) => Utils.getRanking(Utils.getDeviceId(), Find<dfScrollPanel>(ranking, "Scroll Panel"), Find<dfPanel>(ranking, "odd"), Find<dfPanel>(ranking, "even"));
+    }
 
     // A confirm window: ClickValideButton tells the windows apart by the name three levels above it (window/frame/buttons/ok).
     static dfPanel Popup(GameObject ui, string name, dropAnimation drops)
@@ -147,6 +157,12 @@ public static class StartScene
         tab_friends_click friends = Press<tab_friends_click>("tab_friends", p);
         all.tag = "actived_tab"; friends.tag = "deactived_tab";
         all.tabFriends = friends.GetComponent<dfButton>(); friends.tabAll = all.GetComponent<dfButton>();
+        Ui<dfScrollPanel>("Scroll Panel", p);
+        foreach (string row in new[] { "odd", "even" })
+        {
+            dfPanel template = Ui<dfPanel>(row, p, false); // row panels that the ranking reply clones into the scroll panel
+            foreach (string label in new[] { "rank", "name", "score" }) Ui<dfLabel>(label, template);
+        }
         Press<HideComponent>("close", p, h => h.component = p);
         return p;
     }
@@ -177,8 +193,8 @@ public static class StartScene
         dfPanel charge = Ui<dfPanel>("charge_panel", drawer);
         dfScrollPanel scroll = Ui<dfScrollPanel>("Scroll Panel", charge);
         dfPanel watch = Ui<dfPanel>("0_pile_panel", scroll);
-        dfLabel free = Ui<dfLabel>("free", watch);
-        Ui<dfLabel>("Label", Ui<dfPanel>("Panel", watch));
+        dfLabel free = Ui<dfLabel>("free", watch, true, "free");
+        Ui<dfLabel>("Label", Ui<dfPanel>("Panel", watch), true, "no video now");
         Ui<dfLabel>("cost", watch);
         Press<WatchVedioInShop>("watch_for_gold", watch, w => { w.free = free; w.watch = w.GetComponent<dfButton>(); });
         foreach (string pack in new[] { "1_pile_panel", "2_bag_panel", "3_box_panel" })

@@ -75,15 +75,16 @@ namespace com.dalnero.fishandblock
 
 		/// <summary>
 		/// Requests the ranking list for this device by GET, with deviceId as a query parameter.
+		/// The reply fills spanel with rows cloned from oddPanel and evenPanel in turn.
 		/// </summary>
 		public static void getRanking (string deviceId, dfScrollPanel spanel, dfPanel oddPanel, dfPanel evenPanel)
 		{
 			string url = host + "/ranking/showRanking2";
 			string p = "?deviceId=" + deviceId;
-			MyHttpControl.share().sendAsyncHttpFull( url + p, MyHttpType.http_type_get, null, getRankingCallback);
+			MyHttpControl.share().sendAsyncHttpFull( url + p, MyHttpType.http_type_get, null, (JSONObject json) => getRankingCallback(json, spanel, oddPanel, evenPanel));
 		}
 
-		private static void getRankingCallback(JSONObject json){
+		private static void getRankingCallback(JSONObject json, dfScrollPanel spanel, dfPanel oddPanel, dfPanel evenPanel){
 			if (json == null) {
 				return;
 			}
@@ -97,8 +98,15 @@ namespace com.dalnero.fishandblock
 				return;
 			}
 			
+			foreach (Transform old in spanel.transform) Object.Destroy(old.gameObject);
 			for(int i=0; i<json.GetField("ranking").list.Count; i++) {
 				bool isOdd = (i%2==0?true:false);
+				JSONObject data = json.GetField("ranking")[i];
+				dfPanel row = Object.Instantiate((isOdd ? oddPanel : evenPanel).gameObject).GetComponent<dfPanel> ();
+				row.transform.parent = spanel.transform;
+				foreach (string field in new string[] { "rank", "name", "score" })
+					row.transform.FindChild (field).GetComponent<dfLabel> ().Text = data.GetField (field).ToString ().Replace ("\"", string.Empty);
+				row.Show ();
 			}
 		}
 
