@@ -13,7 +13,7 @@ public static partial class MainScene
         dfPanel skills = SkillBar(ui, main);
 
         // The shop as the Start scene builds it, one panel deeper (Main.overShop fills pnShop's "shop_panel"); its no-money panel serves rebirth too.
-        dfPanel shop = (dfPanel)typeof(StartScene).GetMethod("Shop", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { ui, null });
+        dfPanel shop = StartScene.Shop(ui, null);
         dfPanel shopPanel = Ui<dfPanel>("shop_panel", shop);
         shop.transform.Find("Panel 1").SetParent(shopPanel.transform, false);
         main.pnShop = shop;
@@ -69,7 +69,7 @@ public static partial class MainScene
         main.diedReason2 = Ui<dfPanel>("died_wrong_color", statistic);
         main.diedReason3 = Ui<dfPanel>("died_water", statistic);
         // (a binding's call comes within a frame, so that the scene it loads replaces this one at the frame's end)
-        Ui<dfButton>("restart", statistic).Click += (c, e) => main.Invoke("overRestart", 0f);
+        Ui<dfButton>("restart", statistic).Click += (c, e) => main.overRestart();
         Ui<dfButton>("shop", statistic).Click += (c, e) => main.overShop();
         Press<quit_game_click>("quit", statistic, q => q.main = main);
 

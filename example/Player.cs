@@ -61,7 +61,7 @@ public static class Player
         o.WriteLine("scene " + Application.loadedLevelName);
         dfControl[] shown = dfControl.AllVisible();
         foreach (dfControl c in shown) if (c.Parent == null) Print(o, c.transform, shown, 0);
-        var all = (System.Collections.Generic.IEnumerable<GameObject>)typeof(EngineLoop).GetMethod("SceneObjects", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+        var all = EngineLoop.SceneObjects();
         foreach (tk2dTextMesh t in all.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<tk2dTextMesh>()))
             o.WriteLine("text " + t.name + " \"" + t.text + "\"");
         MainScene.Show(o);

@@ -168,7 +168,7 @@ public static class StartScene
     }
 
     // The shop: the paths Utils.fillSkillPanel reads, the buy buttons, and the drawer sliding between buying skills and charging gold.
-    static dfPanel Shop(GameObject ui, dfLabel gold)
+    internal static dfPanel Shop(GameObject ui, dfLabel gold)
     {
         dfPanel shop = Ui<dfPanel>("pnShop", ui, false);
         dfPanel panel = Ui<dfPanel>("Panel 1", shop);

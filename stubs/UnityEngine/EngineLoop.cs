@@ -58,7 +58,7 @@ namespace UnityEngine
         class InvokeEntry { public MonoBehaviour target; public string method; public float at, repeat; }
 
         internal static void Register(GameObject go) { objects.Add(go); }
-        internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed && !g.isAsset).ToArray(); }
+        public static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed && !g.isAsset).ToArray(); }
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 
@@ -338,7 +338,7 @@ namespace UnityEngine
             pendingLevel = name;
             pendingOp = new AsyncOperation();
             AsyncOperation op = pendingOp;
-            if (!inFrame) DoLoad();
+            if (!inFrame && LoadedLevel == null) DoLoad();
             return op;
         }
 
