@@ -148,6 +148,7 @@ public static partial class MainScene
             foreach (Cell c in t.cells) { c.name = "Cell"; c.transform.parent = timerGo.transform; } // scene cells, not clones (CellPoss counts clones)
             t.fxLevel = new[] { 1, 2, 3, 4 };
             t.start_cooldown = Add<dfTweenGroup>(ui);
+            t.tutorial = Pages(ui, t);
         });
     }
 

@@ -32,6 +32,7 @@ public class StartTimer : MonoBehaviour
 		cells[2].change(0, false);
 		cells[3].change(3, false);
 		
+		if (tutorial != null && GameConfig.getTutorial() == 1) { tutorial.Show(); return; } // the tutorial pages first: their start button (startGameFromTutorial) calls ready()
 		ready();
 	}
 	

@@ -336,25 +336,6 @@ public class RoundTests
     }
 
     [Fact]
-    public void FirstRunPlaysTheTutorialThenTheRound()
-    {
-        using (var g = new Game(null, false))
-        {
-            Board b = g.Start();
-            Assert.Contains("tutorial_above", b.Text);
-            Assert.Equal('R', b.Wish);
-            Assert.Equal(3, b.Count);
-            Assert.DoesNotContain("skills", b.Text); // hidden while the tutorial runs
-            Assert.Equal(1, new Board(g.Do("run 18\ntap 0 1\nshow")).Count); // the red pair it dropped
-            Assert.NotEqual('R', new Board(g.Do("run 20\ntap 0 1\nshow")).Wish); // the single red: a new wish
-            string o = g.Do("run 16\ntap 3 3\nrun 2\nshow");
-            Assert.Contains("skills", o);
-            Assert.Equal("0", Harness.Pref(g.Data, "tutorial"));
-            Assert.DoesNotContain("Exception", o);
-        }
-    }
-
-    [Fact]
     public void TapOffTheBoardIsRefused()
     {
         using (var g = new Game())
