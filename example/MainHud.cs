@@ -99,7 +99,9 @@ public static partial class MainScene
     {
         dfSprite icon = Ui<dfSprite>(colour, bar);
         icon.SpriteName = "skill_" + colour;
-        T s = Add<T>(icon);
+        // The script sits beside the icon, which passes it the press, move and release (not the click: its OnClick path would spend a second skill).
+        T s = Add<T>(Obj(colour + "_skill", icon));
+        Add<PressBinding>(icon, b => b.Target = s.gameObject);
         foreach (string f in new[] { "group", "tween_in", "tween_out" }) typeof(T).GetField(f).SetValue(s, Add<dfTweenGroup>(icon));
         typeof(T).GetField(colour).SetValue(s, icon);
         typeof(T).GetField("count").SetValue(s, Ui<dfLabel>("count", icon));
@@ -107,6 +109,15 @@ public static partial class MainScene
         typeof(SkillCastModel).GetField(colour).SetValue(model, icon);
         typeof(SkillCastModel).GetField(colour + "_skill").SetValue(model, s);
         typeof(SkillCastModel).GetField(colour + "_cd_over").SetValue(model, Add<dfTweenGroup>(icon));
+    }
+
+    // A control's mouse events bound to the handlers on another object, as a dfGUI event binding does: press, move and release.
+    public class PressBinding : MonoBehaviour
+    {
+        public GameObject Target;
+        void OnMouseDown(dfControl c, dfMouseEventArgs e) { ReflectionExtensions.Signal(Target, "OnMouseDown", c, e); }
+        void OnMouseMove(dfControl c, dfMouseEventArgs e) { ReflectionExtensions.Signal(Target, "OnMouseMove", c, e); }
+        void OnMouseUp(dfControl c, dfMouseEventArgs e) { ReflectionExtensions.Signal(Target, "OnMouseUp", c, e); }
     }
 
     // A rebirth offer: its price (coin/value), rebirth, and two ways on to the statistics.

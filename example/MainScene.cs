@@ -67,7 +67,14 @@ public static partial class MainScene
             o.WriteLine("row " + r.ToString("00") + " " + new string(line));
         }
         if (m.conditionNum.gameObject.activeInHierarchy) o.WriteLine("wish " + (m.curType >= 0 && m.curType < 4 ? Letters[m.curType] : '?') + " " + m.curNum + " score " + m.scoreNum.text + " combo " + m.comboNumObj.text
-            + " health " + m.healthRatio.ToString("0.00") + " water " + m.liveRoot.localPosition.y.ToString("0.00"));
+            + " health " + m.healthRatio.ToString("0.00") + " water " + m.liveRoot.localPosition.y.ToString("0.00") + " gold " + m.GoldAdd.readDataShow());
+        // The items at work (left their cell), the coins in flight, and what they do to the board.
+        var objs = EngineLoop.SceneObjects().Where(g => g.activeInHierarchy && g.transform.parent == null).ToArray();
+        string items = string.Join(" ", objs.SelectMany(g => g.GetComponents<Item>()).Select(i => i.GetType().Name));
+        int coins = objs.Count(g => g.GetComponent<Item4Gold>() != null);
+        string gold = string.Concat(cm.CellMatrix.Cast<Cell>().Where(c => c != null && c.curItem is Item4).Select(c => " gold-block " + c.RowIndex + "," + c.ColIndex));
+        if (items != "" || coins > 0 || gold != "" || m.pausing) o.WriteLine("items " + items + gold + (coins > 0 ? " coins " + coins : "") + (m.pausing ? " paused" : "")
+            + (cm.forceProduceWishCell ? " wished-colour-only" : "") + (cm.cellFallSpeedRatio != 1 ? " fall x" + cm.cellFallSpeedRatio : ""));
     }
 
     // A tween of a group that shows or hides a panel (the panels' slides, with blank art).
