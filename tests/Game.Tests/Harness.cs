@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Text.Json.Nodes;
 
 // The server stand-in in its own process, serving a fresh copy of stubs/Server/data (which prepare may change first).
@@ -123,4 +124,31 @@ public static class Harness
         foreach (string k in path.Split('.')) n = n[k];
         return n.ToString();
     }
+}
+
+// The example as one interactive session (seed 1): commands in, what they printed out (their echo left out).
+public class Session : IDisposable
+{
+    readonly Process p;
+    public readonly string Data;
+
+    public Session(string data, Server server = null)
+    {
+        Data = data;
+        var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = Harness.Root };
+        info.ArgumentList.Add(Harness.Built("example", "Example.dll"));
+        info.Environment["GAME_DATA"] = Data; info.Environment["GAME_SERVER"] = (server ?? Harness.Shared).Url; info.Environment["GAME_SEED"] = "1";
+        p = Process.Start(info);
+    }
+
+    public string Do(string commands)
+    {
+        p.StandardInput.Write(commands + "\nrun 0\n");
+        p.StandardInput.Flush();
+        var o = new StringBuilder();
+        for (string line; (line = p.StandardOutput.ReadLine()) != null && line != "> run 0";) if (!line.StartsWith("> ")) o.AppendLine(line);
+        return o.ToString();
+    }
+
+    public void Dispose() { try { p.StandardInput.Close(); if (!p.WaitForExit(10000)) p.Kill(); } catch (InvalidOperationException) { } }
 }

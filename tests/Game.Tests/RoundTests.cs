@@ -12,39 +12,22 @@ using Xunit;
 public class RoundTests
 {
     // The example as one interactive session: commands in, what they printed out (the shared server stand-in, seed 1).
-    sealed class Game : IDisposable
+    sealed class Game : Session
     {
-        readonly Process p;
-        public readonly string Data;
-
         // With the first-run tutorial already seen and switched off, unless tutorialOff is false.
-        public Game(string data = null, bool tutorialOff = true)
-        {
-            Data = data ?? Harness.TempDir();
-            string prefs = Path.Combine(Data, "playerprefs.json");
-            if (tutorialOff && !File.Exists(prefs)) File.WriteAllText(prefs, "{\"ints\":{\"tutorial\":0,\"tutorialTheFirstTime\":9}}");
-            var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = Harness.Root };
-            info.ArgumentList.Add(Harness.Built("example", "Example.dll"));
-            info.Environment["GAME_DATA"] = Data; info.Environment["GAME_SERVER"] = Harness.Shared.Url; info.Environment["GAME_SEED"] = "1";
-            p = Process.Start(info);
-        }
+        public Game(string data = null, bool tutorialOff = true) : base(Prepare(data ?? Harness.TempDir(), tutorialOff)) { }
 
-        // What the commands printed (their echo left out).
-        public string Do(string commands)
+        static string Prepare(string data, bool tutorialOff)
         {
-            p.StandardInput.Write(commands + "\nrun 0\n");
-            p.StandardInput.Flush();
-            var o = new StringBuilder();
-            for (string line; (line = p.StandardOutput.ReadLine()) != null && line != "> run 0";) if (!line.StartsWith("> ")) o.AppendLine(line);
-            return o.ToString();
+            string prefs = Path.Combine(data, "playerprefs.json");
+            if (tutorialOff && !File.Exists(prefs)) File.WriteAllText(prefs, "{\"ints\":{\"tutorial\":0,\"tutorialTheFirstTime\":9}}");
+            return data;
         }
 
         public Board Show() { return new Board(Do("show")); }
 
         // From the start menu into a running round (the 3 s loading screen, the 4 s countdown, a first pile).
         public Board Start(float seconds = 12) { Do("run 10\nclick start\nrun " + seconds); return Show(); }
-
-        public void Dispose() { try { p.StandardInput.Close(); if (!p.WaitForExit(10000)) p.Kill(); } catch (InvalidOperationException) { } }
     }
 
     // The board and HUD that `show` prints: rows top first, a letter per colour (lower case while falling).

@@ -15,37 +15,22 @@ public class SkillItemTests
     const string SkillKey = "sc_aomnksssi02011200";
 
     // The example as one interactive session (seed 1), tutorial off, with these skills owned (green, blue, yellow).
-    sealed class Game : IDisposable
+    sealed class Game : Session
     {
-        readonly Process p;
-        public readonly string Data = Harness.TempDir();
+        public Game(int green = 1, int blue = 1, int yellow = 1, Server server = null) : base(Prepare(green, blue, yellow), server) { }
 
-        public Game(int green = 1, int blue = 1, int yellow = 1, Server server = null)
+        static string Prepare(params int[] owned)
         {
+            string data = Harness.TempDir();
             var skills = new JsonObject();
-            int[] owned = { green, blue, yellow };
             for (int i = 0; i < 3; i++) skills[SkillKey + i] = new MyEncryptInt(owned[i]).readDataEncryptString();
-            File.WriteAllText(Path.Combine(Data, "playerprefs.json"), "{\"ints\":{\"tutorial\":0,\"tutorialTheFirstTime\":9},\"strings\":" + skills.ToJsonString() + "}");
-            var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = Harness.Root };
-            info.ArgumentList.Add(Harness.Built("example", "Example.dll"));
-            info.Environment["GAME_DATA"] = Data; info.Environment["GAME_SERVER"] = (server ?? Harness.Shared).Url; info.Environment["GAME_SEED"] = "1";
-            p = Process.Start(info);
-        }
-
-        public string Do(string commands)
-        {
-            p.StandardInput.Write(commands + "\nrun 0\n");
-            p.StandardInput.Flush();
-            var o = new StringBuilder();
-            for (string line; (line = p.StandardOutput.ReadLine()) != null && line != "> run 0";) if (!line.StartsWith("> ")) o.AppendLine(line);
-            return o.ToString();
+            File.WriteAllText(Path.Combine(data, "playerprefs.json"), "{\"ints\":{\"tutorial\":0,\"tutorialTheFirstTime\":9},\"strings\":" + skills.ToJsonString() + "}");
+            return data;
         }
 
         public string Start() { return Do("run 10\nclick start\nrun 12\nshow"); }
 
         public int Owned(int skill) { var n = new MyEncryptInt(); n.changeDataString(Harness.Pref(Data, SkillKey + skill)); return n.readDataEncrypt(); }
-
-        public void Dispose() { try { p.StandardInput.Close(); if (!p.WaitForExit(10000)) p.Kill(); } catch (InvalidOperationException) { } }
     }
 
     static string Count(string show, string skill)
