@@ -60,10 +60,4 @@ public class Water : MonoBehaviour
 			heights[i] -= d;
 		}
 	}
-
-	public float getHeight(int index)
-	{
-		init();
-		return heights[index];
-	}
 }
