@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 
 public static class Player
@@ -75,7 +74,7 @@ public static class Player
         if (c != null && !shown.Contains(c)) return;
         if (c != null)
         {
-            string text = c is dfLabel ? ((dfLabel)c).Text : c is dfButton ? ((dfButton)c).Text : c is dfTextbox ? ((dfTextbox)c).Text : c is dfRichTextLabel ? ((dfRichTextLabel)c).Text : null;
+            string text = c is dfTextControl ? ((dfTextControl)c).Text : null;
             string sprite = c is dfButton ? ((dfButton)c).BackgroundSprite : c is dfSprite ? ((dfSprite)c).SpriteName : null;
             o.WriteLine(new string(' ', 2 * depth++) + c.name + (string.IsNullOrEmpty(text) ? "" : " \"" + text + "\"") + (string.IsNullOrEmpty(sprite) ? "" : " [" + sprite + "]")
                 + (c is dfCheckbox ? (((dfCheckbox)c).IsChecked ? " (checked)" : " (unchecked)") : ""));

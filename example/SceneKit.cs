@@ -29,7 +29,7 @@ public static class SceneKit
     {
         T c = Add<T>(Obj(name, parent));
         c.IsVisible = visible;
-        if (text != null) typeof(T).GetProperty("Text").SetValue(c, text);
+        if (text != null) ((dfTextControl)(dfControl)c).Text = text;
         return c;
     }
 

@@ -19,9 +19,8 @@ namespace UnityEngine
         public Transform transform { get; private set; }
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] types) : this(name, true) { foreach (Type t in types) AddComponent(t); }
-        internal GameObject(string name, bool awake)
+        public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
+        public GameObject(string name)
         {
             this.name = name;
             transform = new Transform();

@@ -74,7 +74,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Transform parent, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(src.name, false);
+            var go = new GameObject(src.name);
             go.tag = src.tag; go.layer = src.layer; go.activeSelfValue = src.activeSelf;
             map[src] = go; map[src.transform] = go.transform;
             Transform t = go.transform;

@@ -103,30 +103,20 @@ public class dfScrollPanel : dfControl
     public Vector2 ScrollPosition { get { return scrollPosition; } set { scrollPosition = value; } }
 }
 
-// The text controls are separate types: GetComponent<dfLabel>() does not find a button or a textbox.
-public class dfLabel : dfControl
+// The controls with a text; each is its own type: GetComponent<dfLabel>() does not find a button or a textbox.
+public abstract class dfTextControl : dfControl
 {
     [SerializeField] protected string text = "";
     public string Text { get { return text; } set { text = value; } }
 }
 
-public class dfRichTextLabel : dfControl
-{
-    [SerializeField] protected string text = "";
-    public string Text { get { return text; } set { text = value; } }
-}
+public class dfLabel : dfTextControl { }
+public class dfRichTextLabel : dfTextControl { }
+public class dfTextbox : dfTextControl { }
 
-public class dfTextbox : dfControl
+public class dfButton : dfTextControl
 {
-    [SerializeField] protected string text = "";
-    public string Text { get { return text; } set { text = value; } }
-}
-
-public class dfButton : dfControl
-{
-    [SerializeField] protected string text = "";
     [SerializeField] protected string backgroundSprite;
-    public string Text { get { return text; } set { text = value; } }
     public string BackgroundSprite { get { return backgroundSprite; } set { backgroundSprite = value; } }
     public Color32 TextColor = new Color32(255, 255, 255, 255), HoverTextColor, PressedTextColor, FocusTextColor;
     public Color32 NormalBackgroundColor = new Color32(255, 255, 255, 255), HoverBackgroundColor, PressedBackgroundColor, FocusBackgroundColor;
