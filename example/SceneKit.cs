@@ -67,6 +67,8 @@ public static class SceneKit
             else if (f.FieldType == typeof(AudioClip)) f.SetValue(s, Clip(f.Name));
         }
         if (c.GetComponent<AudioSource>() == null) Audio(c, "click");
+        // The button's tween group holds its tweens, so that OnClick waits while a press plays and the press alone acts.
+        if (typeof(T).GetField("tween")?.GetValue(s) is dfTweenGroup group) group.Tweens.AddRange(c.GetComponents<dfTweenVector2>());
         return s;
     }
 }

@@ -57,8 +57,7 @@ public class MenuTests
     public void GoldPacksAnswerUnpaidAndGoldStays()
     {
         string o = Harness.Play("run 10\nclick charge\nclick 1_pile_panel/buy\nclick 2_bag_panel/buy\nclick 3_box_panel/buy\nshow\nquit");
-        Assert.Contains("Billing: paycode 001 not paid", o);
-        Assert.Contains("Billing: paycode 003 not paid", o);
+        foreach (string pack in new[] { "001", "002", "003" }) Assert.Single(Regex.Matches(o, "Billing: paycode " + pack + " not paid")); // one request a tap
         Assert.Contains("IAPShoppingFail", o);
         Assert.Contains("gold \"500\"", After(o, "show"));
     }
@@ -68,19 +67,22 @@ public class MenuTests
     [Fact]
     public void PaidGoldPackCreditsConfigGoldAndReportsIap()
     {
-        string o = PlayPaid("run 10\nclick charge\nclick 3_box_panel/buy\nrun 1\nshow\nquit");
-        int paid = Regex.Matches(o, "Billing: paycode 003 paid").Count;
-        Assert.True(paid > 0);
-        int gold = 500 + paid * (int)System.Text.Json.Nodes.JsonNode.Parse(Harness.ConfigValue("fish.iapgolds"))[2];
-        Assert.Contains("gold \"" + gold + "\"", After(o, "show"));
-        Assert.Contains("IAP@fangkuaiyu@2003@", Harness.Shared.Log);
+        using (var server = new Server())
+        {
+            string o = PlayPaid("run 10\nclick charge\nclick 3_box_panel/buy\nrun 1\nshow\nquit", server);
+            Assert.Single(Regex.Matches(o, "Billing: paycode 003 paid"));
+            int gold = 500 + (int)System.Text.Json.Nodes.JsonNode.Parse(Harness.ConfigValue("fish.iapgolds"))[2];
+            Assert.Contains("gold \"" + gold + "\"", After(o, "show"));
+            Assert.Single(Regex.Matches(server.Log, "IAP@"));
+            Assert.Contains("IAP@fangkuaiyu@2003@", server.Log);
+        }
     }
 
-    static string PlayPaid(string commands)
+    static string PlayPaid(string commands, Server server)
     {
         string dll = Harness.Built("example", "Example.dll");
         var context = new Isolated(dll);
-        foreach (var s in new[] { "GAME_DATA=" + Harness.TempDir(), "GAME_SERVER=" + Harness.Shared.Url, "GAME_SEED=1", "GAME_ONLINE=1" })
+        foreach (var s in new[] { "GAME_DATA=" + Harness.TempDir(), "GAME_SERVER=" + server.Url, "GAME_SEED=1", "GAME_ONLINE=1" })
             Environment.SetEnvironmentVariable(s.Split('=')[0], s.Substring(s.IndexOf('=') + 1));
         TextReader input = Console.In; TextWriter output = Console.Out;
         var o = new StringWriter();
