@@ -1,6 +1,5 @@
 // The "Start" scene, built in code from the game's classes: the loaders, the objects kept across scene loads, the intro and the start menu.
 using System.Linq;
-using com.dalnero.fishandblock;
 using Dalnero.Platform;
 using UnityEngine;
 using static SceneKit;
@@ -38,10 +37,9 @@ public static class StartScene
         dfPanel setting = Setting(ui);
         dfPanel naming = Ui<dfPanel>("pnNaming", ui, false), ranking = Ranking(ui);
         dfTextbox typed = Ui<dfTextbox>("name", naming);
-        dfControl ok = Press<ranking_click2>("ok", naming, r => { r.naming = naming; r.ranking = ranking; }).GetComponent<dfControl>();
-        // The naming panel's confirm submits the typed name and the high score, then (as the ranking button) asks for the ranking.
-        ok.Click += (c, e) => Utils.submit(Utils.getDeviceId(), typed.Text, GameConfig.getHighScore().ToString());
-        ok.Click += GetRanking(ranking);
+        dfScrollPanel rows = Find<dfScrollPanel>(ranking, "Scroll Panel");
+        dfPanel odd = Find<dfPanel>(ranking, "odd"), even = Find<dfPanel>(ranking, "even");
+        Press<ranking_click2>("ok", naming, r => { r.naming = naming; r.ranking = ranking; r.playerName = typed; r.spanel = rows; r.oddPanel = odd; r.evenPanel = even; });
         Press<HideComponent>("close", naming, h => h.component = naming);
         Add<mask_click>(mask, m => { m.ranking = ranking; m.setting = setting; m.reward = reward; m.shop = shop; m.naming = naming; });
 
@@ -68,7 +66,7 @@ public static class StartScene
             c.setting = setting; c.mask = mask;
             c.musicSwitch = Find<dfButton>(setting, "music"); c.effectSwitch = Find<dfButton>(setting, "sound"); c.tutorialSwitch = Find<dfButton>(setting, "tutorial");
         });
-        Press<RankingClick>("ranking", menu, c => { c.mask = mask; c.ranking = ranking; c.naming = naming; }).GetComponent<dfControl>().Click += GetRanking(ranking);
+        Press<RankingClick>("ranking", menu, c => { c.mask = mask; c.ranking = ranking; c.naming = naming; c.spanel = rows; c.oddPanel = odd; c.evenPanel = even; });
         Press<MoreGame>("more", menu);
 
         // The intro: logo, music, the update windows, water drops (a resource prefab whose clip event plays the drop sound).
@@ -96,12 +94,6 @@ public static class StartScene
     }
 
     static T Find<T>(Component root, string path) { return root.transform.Find(path).GetComponent<T>(); }
-
-    // Fills the ranking panel's scroll panel from the server, rows alternating the odd and even row panels.
-    static dfMouseEventHandler GetRanking(dfPanel ranking)
-    {
-        return (c, e) => Utils.getRanking(Utils.getDeviceId(), Find<dfScrollPanel>(ranking, "Scroll Panel"), Find<dfPanel>(ranking, "odd"), Find<dfPanel>(ranking, "even"));
-    }
 
     // A confirm window: ClickValideButton tells the windows apart by the name three levels above it (window/frame/buttons/ok).
     static dfPanel Popup(GameObject ui, string name, dropAnimation drops)

@@ -7,6 +7,8 @@ public class RankingClick : MonoBehaviour {
   public dfPanel mask;
   public dfPanel ranking;
   public dfPanel naming;
+  public dfScrollPanel spanel;
+  public dfPanel oddPanel, evenPanel;
 
   private bool isMouseDown = false;
   
@@ -145,6 +147,7 @@ public class RankingClick : MonoBehaviour {
     if (PlayerPrefs.HasKey ("player_name")) {
       ranking.BringToFront ();
       ranking.Show ();
+      Utils.submitWithCallback (Utils.getDeviceId (), GameConfig.getPlayername (), GameConfig.getHighScore ().ToString (), json => Utils.getRanking (Utils.getDeviceId (), spanel, oddPanel, evenPanel));
     } else {
       naming.BringToFront ();
       naming.Show();

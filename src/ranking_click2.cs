@@ -6,6 +6,9 @@ public class ranking_click2 : MonoBehaviour
 {
 	public dfPanel naming;
 	public dfPanel ranking;
+	public dfTextbox playerName;
+	public dfScrollPanel spanel;
+	public dfPanel oddPanel, evenPanel;
 	private bool isMouseDown;
 	public dfTweenVector2 tween_in;
     public dfTweenVector2 tween_out;
@@ -22,6 +25,7 @@ public class ranking_click2 : MonoBehaviour
 			return;
 		}
 		tween_in.Play();
+        Utils.submit(Utils.getDeviceId(), playerName.Text, GameConfig.getHighScore().ToString());
         StartCoroutine(tweenInListener());
         _this = control;
         multi_touch_manager.Instance.add(_this);
@@ -114,6 +118,7 @@ public class ranking_click2 : MonoBehaviour
         {
             ranking.BringToFront();
             ranking.Show();
+            Utils.getRanking(Utils.getDeviceId(), spanel, oddPanel, evenPanel);
         }
         else
         {

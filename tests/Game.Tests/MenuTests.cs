@@ -129,7 +129,12 @@ public class MenuTests
             string again = Harness.Play("run 10\nclick ranking\nshow\nquit", data, server);
             Assert.DoesNotContain("pnNaming", After(again, "show"));
             Assert.Contains("name \"Ann\"", After(again, "show"));
-            Assert.DoesNotContain("Exception", o + again);
+            // A better score from a later round is sent again on the next opening.
+            string prefs = Path.Combine(data, "playerprefs.json");
+            File.WriteAllText(prefs, File.ReadAllText(prefs).Replace("\"ints\":{", "\"ints\":{\"HighScore\":30,"));
+            string later = Harness.Play("run 10\nclick ranking\nshow\nquit", data, server);
+            Assert.Matches("name \"Ann\"\n +score \"30\"", After(later, "show"));
+            Assert.DoesNotContain("Exception", o + again + later);
         }
     }
 
