@@ -6,7 +6,7 @@ using UnityEngine;
 
 public static class Player
 {
-    public const float Step = 1f / 30f;
+    public const double Step = 1.0 / 30;
 
     public static void Start()
     {
@@ -19,7 +19,7 @@ public static class Player
     // Plays that long (less if the game quits).
     public static void Run(float seconds)
     {
-        for (int i = 0; i < Mathf.RoundToInt(seconds / Step) && !Application.quitRequested; i++) EngineLoop.Frame(Step);
+        for (int i = 0; i < Math.Round(seconds / Step) && !Application.quitRequested; i++) EngineLoop.Frame(Step);
     }
 
     // Presses and releases the visible control of that name (or path), then plays a second so its press tweens end.

@@ -1098,6 +1098,7 @@ public sealed class Main : MonoBehaviour
 	public void backToStart()
 	{
 		Time.timeScale = 1;
+		ShopControl.resetBattleRebirthCount();
 		
 		foreach(Camera c in cameras)
 		{

@@ -292,7 +292,7 @@ namespace UnityEngine
         // ---- the frame ----------------------------------------------------------------------------
 
         /// <summary>Runs one frame of dt seconds of real time.</summary>
-        public static void Frame(float dt)
+        public static void Frame(double dt)
         {
             inFrame = true;
             try
@@ -315,7 +315,7 @@ namespace UnityEngine
                     DestroyNow(d.Key);
                 }
             }
-            finally { inFrame = false; }
+            finally { inFrame = false; Time.Tick(); }
             if (pendingLevel != null) DoLoad();
         }
 
@@ -376,13 +376,17 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get { return time; } }
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; private set; }
-        internal static void Advance(float dt)
+        static double unscaled, scaled, step, scaledStep;
+        // A frame's steps, at its start; the clocks add them (in double) at its end (Tick), so that, as Unity's, they read the time
+        // at a frame's start: 0 in the first, exactly n/30 s after n frames of 1/30 s.
+        internal static void Advance(double dt)
         {
-            unscaledDeltaTime = dt; unscaledTime += dt;
-            deltaTime = dt * timeScale; time += deltaTime;
+            step = dt; scaledStep = dt * timeScale;
+            unscaledDeltaTime = (float)step; deltaTime = (float)scaledStep;
             frameCount++;
         }
-        internal static void Reset() { timeScale = 1f; time = deltaTime = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; }
+        internal static void Tick() { unscaledTime = (float)(unscaled += step); time = (float)(scaled += scaledStep); }
+        internal static void Reset() { timeScale = 1f; time = deltaTime = unscaledTime = unscaledDeltaTime = 0; unscaled = scaled = step = scaledStep = 0; frameCount = 0; }
     }
 
     public static class Debug

@@ -126,7 +126,7 @@ public static class Harness
     }
 }
 
-// The example as one interactive session (seed 1): commands in, what they printed out (their echo left out).
+// The example as one interactive session (seed 1, online): commands in, what they printed out (their echo left out).
 public class Session : IDisposable
 {
     readonly Process p;
@@ -138,6 +138,7 @@ public class Session : IDisposable
         var info = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = Harness.Root };
         info.ArgumentList.Add(Harness.Built("example", "Example.dll"));
         info.Environment["GAME_DATA"] = Data; info.Environment["GAME_SERVER"] = (server ?? Harness.Shared).Url; info.Environment["GAME_SEED"] = "1";
+        info.Environment["GAME_ONLINE"] = "1"; // not the test process's own (the rules tests set it to 0 there)
         p = Process.Start(info);
     }
 

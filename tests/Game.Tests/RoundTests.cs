@@ -165,7 +165,7 @@ public class RoundTests
             {
                 // Bring the wish down to one or two blocks, then wait for a bigger group of its colour, linked a second after landing.
                 var small = b.Count > 2 ? b.WishGroup(n => n <= b.Count - 1) : null;
-                b = new Board(g.Do((small != null ? Tap(small[0]) : "run 1.5") + "\nshow"));
+                b = new Board(g.Do((small != null ? Tap(small[0]) : "run 0.5") + "\nshow"));
             }
             string o = g.Do(Tap(over[0]) + "\nrun 4\nshow");
             Assert.True(o.Contains("died_too_many"), b.Text + o);
@@ -218,6 +218,11 @@ public class RoundTests
             o = g.Do("click pnStatistic/shop\nshow");
             int coin = int.Parse(Regex.Match(o, "coin \"(\\d+)\"").Groups[1].Value);
             Assert.InRange(coin, 500 - 200 + gold2, 399); // the 500 the player had, less the rebirth, plus what the round earned
+
+            // Back to the menu, and a round started there offers the first price again.
+            g.Do("click Panel 1/close\nclick pnStatistic/quit");
+            g.Start();
+            Assert.Contains("value \"200\"", WrongTap(g, ScoreAbove(g, 100)));
         }
     }
 

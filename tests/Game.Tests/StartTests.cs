@@ -23,8 +23,12 @@ public class StartTests
         using (var server = new Server())
         {
             string data = Harness.TempDir();
+            // 30 s of play, 10 s paused, then play up to the checkpoint 5 s after resuming: 35 s, reported at the next launch.
+            Harness.Play("run 30\npause\nrun 10\nresume\nrun 10\nquit", data, server);
+            string row = "BasicData@fangkuaiyu@{0}@" + Harness.Pref(data, "userDeviceIDKey") + "@mmsd@android@";
+            Assert.StartsWith(string.Format(row, 0), server.Log);
             Harness.Play("run 10\nquit", data, server);
-            Assert.StartsWith("BasicData@fangkuaiyu@0@" + Harness.Pref(data, "userDeviceIDKey") + "@mmsd@android@", server.Log);
+            Assert.Contains(string.Format(row, 35), server.Log);
         }
     }
 
