@@ -24,7 +24,7 @@ public class GetRewardScript : MonoBehaviour
     {
         if(value)
         {
-            StartCoroutine(waitTillClose(10));
+            StartCoroutine("waitTillClose", 10);
         }else{
             StopCoroutine("waitTillClose");
         }

@@ -144,7 +144,7 @@ public class RewardClick : MonoBehaviour
             status = 1;
             heartBeat.Stop();
             maximum.Play();
-            StartCoroutine(animationListenerVector2(heartBeat, "animationListenerVector2"));
+            StartCoroutine(animationListenerVector2(maximum, "animationListenerVector2"));
         }
         else if (((dfButton)control).BackgroundSprite.Equals("button_dayprice_4"))
         {

@@ -131,7 +131,9 @@ public class TogglePanel : MonoBehaviour
 		if (com.dalnero.fishandblock.multi_touch_manager.Instance.remove (_this) > 0) {
 			return;
 		}
-		clip.Play();
+		if (GameConfig.IsCanPlaySound) {
+			clip.Play();
+		}
 		
 		if (toggled.IsVisible) {
 			mask.Hide ();

@@ -43,7 +43,7 @@ public class restart_confirm_click2 : MonoBehaviour {
 				StopCoroutine("tweenInListener");
 				if (!isMouseDown)
 				{
-					main.clip.Play();
+					if (GameConfig.IsCanPlaySound) main.clip.Play();
 					tween_out.Play();
 					StartCoroutine(tweenOutListener());
 				}
@@ -85,7 +85,7 @@ public class restart_confirm_click2 : MonoBehaviour {
 			else
 			{
 				StopCoroutine("isMouseDownListener");
-				main.clip.Play();
+				if (GameConfig.IsCanPlaySound) main.clip.Play();
 				tween_out.Play();
 				StartCoroutine(tweenOutListener());
 				break;

@@ -157,7 +157,9 @@ public class tab_friends_click : MonoBehaviour {
 		if (multi_touch_manager.Instance.remove (_this) > 0) {
 			return;		
 		}
-		clip.Play ();
+		if (GameConfig.IsCanPlaySound) {
+			clip.Play ();
+		}
 		activeTab (tabFriends, tabAll);
 	}
 }
