@@ -68,20 +68,25 @@ public class GameVer : MonoBehaviour {
         verState = GameVerState.VER_STATE_OFFLine;
       } else {
         Debug.Log(www.text);
-        var json = JsonMapper.ToObject(www.text);
+        try {
+          var json = JsonMapper.ToObject(www.text);
 
-        var minVer = (int)json["minVer"];
-        var maxVer = (int)json["maxVer"];
+          var minVer = (int)json["minVer"];
+          var maxVer = (int)json["maxVer"];
 
-        _url = (string)json["androidUrl"];
-        // Example: with minVer 2 and maxVer 3, version 1 must update, version 2 may update, and
-        // version 3 or higher has no update.
-        if (_ver < minVer) {
-          verState = GameVerState.VER_STATE_BiXuGengXin;
-        } else if (_ver >= minVer && _ver < maxVer) {
-          verState = GameVerState.VER_STATE_YouGengXin;
-        } else {
-          verState = GameVerState.VER_STATE_WuGengXin;
+          _url = (string)json["androidUrl"];
+          // Example: with minVer 2 and maxVer 3, version 1 must update, version 2 may update, and
+          // version 3 or higher has no update.
+          if (_ver < minVer) {
+            verState = GameVerState.VER_STATE_BiXuGengXin;
+          } else if (_ver >= minVer && _ver < maxVer) {
+            verState = GameVerState.VER_STATE_YouGengXin;
+          } else {
+            verState = GameVerState.VER_STATE_WuGengXin;
+          }
+        } catch (System.Exception) {
+          // A reply that is not the expected JSON counts as a failed request.
+          verState = GameVerState.VER_STATE_OFFLine;
         }
       }
 

@@ -67,6 +67,17 @@ public class StartTests
     }
 
     [Fact]
+    public void VersionReplyWithoutItsFieldsStillShowsMenu()
+    {
+        using (var server = new Server(d => File.WriteAllText(Path.Combine(d, "ver.json"), "{\"minVer\":2}")))
+        {
+            string o = Harness.Play("run 10\nshow\nquit", null, server);
+            Assert.Contains("verState:  VER_STATE_OFFLine", o);
+            Assert.Contains(Gold, o);
+        }
+    }
+
+    [Fact]
     public void UnknownCommandOrControlIsReportedAndPlayGoesOn()
     {
         string o = Harness.Play("jump\nclick nothing\nrun 10\nshow\nquit");
