@@ -15,9 +15,9 @@ namespace Dalnero.Platform
         public class MyHttpDataPart
         {
             /// <summary>
-            /// cookie记录
+            /// cookie记录（按主机）
             /// </summary>
-            private static Dictionary<string, string> cookieDictionary;
+            private static Dictionary<string, Dictionary<string, string>> cookieDictionary;
             /// <summary>
             /// 网络返回数据Json类型回调方法
             /// </summary>
@@ -69,7 +69,7 @@ namespace Dalnero.Platform
             {
                 if (cookieDictionary == null)
                 {
-                    cookieDictionary = new Dictionary<string, string>();
+                    cookieDictionary = new Dictionary<string, Dictionary<string, string>>();
                 }
                 http_url = fullUrl;
                 http_type = MyHttpType.http_type_download;
@@ -81,7 +81,7 @@ namespace Dalnero.Platform
             {
                 if (cookieDictionary == null)
                 {
-                    cookieDictionary = new Dictionary<string, string>();
+                    cookieDictionary = new Dictionary<string, Dictionary<string, string>>();
                 }
                 http_url = fullUrl;
                 http_type = type;
@@ -93,7 +93,7 @@ namespace Dalnero.Platform
             {
                 if (cookieDictionary == null)
                 {
-                    cookieDictionary = new Dictionary<string, string>();
+                    cookieDictionary = new Dictionary<string, Dictionary<string, string>>();
                 }
                 http_url = fullUrl;
                 http_type = type;
@@ -105,7 +105,7 @@ namespace Dalnero.Platform
             {
                 if (cookieDictionary == null)
                 {
-                    cookieDictionary = new Dictionary<string, string>();
+                    cookieDictionary = new Dictionary<string, Dictionary<string, string>>();
                 }
                 http_url = fullUrl;
                 http_type = MyHttpType.http_type_post;
@@ -122,22 +122,33 @@ namespace Dalnero.Platform
             /// <summary>
             /// cookie记录转化成字符串
             /// </summary>
+            /// <param name="host">主机</param>
             /// <returns>字符串</returns>
             /// name=value;name=value;name=value
-            static string cookiesToString()
+            static string cookiesToString(string host)
             {
                 string tempcookiestr = string.Empty;
-                if (cookieDictionary != null)
+                if (cookieDictionary != null && cookieDictionary.ContainsKey(host))
                 {
-                    foreach (string tempurl in cookieDictionary.Keys)
+                    Dictionary<string, string> hostcookies = cookieDictionary[host];
+                    foreach (string tempurl in hostcookies.Keys)
                     {
                         tempcookiestr += tempurl;
                         tempcookiestr += "=";
-                        tempcookiestr += cookieDictionary[tempurl];
+                        tempcookiestr += hostcookies[tempurl];
                         tempcookiestr += ";";
                     }
                 }
                 return tempcookiestr;
+            }
+
+            /// <summary>
+            /// url的主机
+            /// </summary>
+            private string urlHost()
+            {
+                Uri tempuri;
+                return Uri.TryCreate(http_url, UriKind.Absolute, out tempuri) ? tempuri.Host : http_url;
             }
 
             /// <summary>
@@ -157,7 +168,7 @@ namespace Dalnero.Platform
                 }
                 WWWForm wf = new WWWForm();
                 Hashtable cookieHT = wf.headers;
-                string tempcookiestr = cookiesToString();
+                string tempcookiestr = cookiesToString(urlHost());
                 cookieHT.Add("Cookie", tempcookiestr);
 
                 if (http_type == MyHttpType.http_type_post)
@@ -168,10 +179,9 @@ namespace Dalnero.Platform
                         byte[] temppostbytes = Encoding.UTF8.GetBytes(temppoststr);
                         http_www = new WWW(http_url, temppostbytes, cookieHT);
                     }
-
-                    if (posiString != null)
+                    else
                     {
-                        byte[] temppostbytes = Encoding.UTF8.GetBytes(posiString);
+                        byte[] temppostbytes = Encoding.UTF8.GetBytes(posiString ?? string.Empty);
                         http_www = new WWW(http_url, temppostbytes, cookieHT);
                     }
                 }
@@ -302,25 +312,24 @@ namespace Dalnero.Platform
                 {
                     if (resip.Equals("SET-COOKIE"))
                     {
+                        // name=value; 其后为Path、Expires等属性
                         string tempcookiestr = resQ["SET-COOKIE"];
-                        int start = 0;
-                        while (true)
+                        int tempeqindex = tempcookiestr.IndexOf("=");
+                        if (tempeqindex > 0)
                         {
-                            int tempeqindex = tempcookiestr.IndexOf("=", start);
-                            if (tempeqindex >= 0)
+                            int tempcookieindex = tempcookiestr.IndexOf(";", tempeqindex);
+                            if (tempcookieindex < 0)
                             {
-                                int tempcookieindex = tempcookiestr.IndexOf(";", tempeqindex);
-                                if (tempcookieindex >= 0)
-                                {
-                                    string tempcookiename = tempcookiestr.Substring(start, tempeqindex - start);
-                                    string tempcookievalue = tempcookiestr.Substring(tempeqindex + 1, tempcookieindex - (tempeqindex + 1));
-                                    cookieDictionary[tempcookiename] = tempcookievalue;
-                                    start = tempcookieindex + 1;
-                                    continue;
-                                }
-
+                                tempcookieindex = tempcookiestr.Length;
                             }
-                            break;
+                            string tempcookiename = tempcookiestr.Substring(0, tempeqindex).Trim();
+                            string tempcookievalue = tempcookiestr.Substring(tempeqindex + 1, tempcookieindex - (tempeqindex + 1));
+                            string host = urlHost();
+                            if (!cookieDictionary.ContainsKey(host))
+                            {
+                                cookieDictionary[host] = new Dictionary<string, string>();
+                            }
+                            cookieDictionary[host][tempcookiename] = tempcookievalue;
                         }
                         break;
                     }
