@@ -1,7 +1,12 @@
 // The rules the jobs rest on that need no scene: the saved form of numbers, gold and skills, the config merge.
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Dalnero.Platform;
+using Dalnero.Platform.Dalnero.Platform.myhttppart;
 using UnityEngine;
 using Xunit;
 
@@ -157,5 +162,71 @@ public class RulesTests : IDisposable
         Assert.False(MyContinuousLoginControl.isCanPrizeReward());
         Assert.Null(MyContinuousLoginControl.prizeCurrentReward());
         Assert.Equal(500, ShopControl.getGameGold());
+    }
+
+    [Fact]
+    public void NumbersWithADecimalPointReadTheSameUnderACommaCulture()
+    {
+        CultureInfo before = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            Assert.Equal(",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator);
+            Assert.Equal(1.5f, MyTools.getFloatFromString("1.5"));
+            Assert.Equal(0.25d, MyTools.getDoubleFromString("0.25"));
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = before;
+        }
+    }
+
+    // Every host of the game's URLs reaches one listener here, which hears the Cookie header of each request;
+    // the login sets a session cookie with attributes (its Domain keeps the engine's own HTTP client from storing it).
+    [Fact]
+    public void Http_ASessionCookieGoesBackToItsHostOnly_WithoutItsAttributes_AndAPostWithoutBodyIsSent()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/";
+        l.Stop();
+        var heard = new List<string>();
+        var listener = new HttpListener();
+        listener.Prefixes.Add(url);
+        listener.Start();
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext c;
+                try { c = listener.GetContext(); } catch (HttpListenerException) { return; }
+                lock (heard) heard.Add(c.Request.HttpMethod + " " + c.Request.Url.AbsolutePath + " " + c.Request.Headers["Cookie"]);
+                if (c.Request.Url.AbsolutePath == "/login") c.Response.Headers.Add("Set-Cookie", "sid=1; Domain=a.example; Path=/");
+                c.Response.Close(new byte[] { (byte)'o', (byte)'k' }, false);
+            }
+        });
+        Environment.SetEnvironmentVariable("GAME_ONLINE", "1");
+        Environment.SetEnvironmentVariable("GAME_SERVER", url.TrimEnd('/'));
+        try
+        {
+            var replies = new List<string>();
+            foreach (var part in new[] {
+                new MyHttpDataPart("http://a.example/login", MyHttpType.http_type_get, null, (delegateHttpCallBackString)replies.Add),
+                new MyHttpDataPart("http://a.example/next", MyHttpType.http_type_get, null, (delegateHttpCallBackString)replies.Add),
+                new MyHttpDataPart("http://b.example/other", MyHttpType.http_type_get, null, (delegateHttpCallBackString)replies.Add),
+                new MyHttpDataPart("http://b.example/post", MyHttpType.http_type_post, null, (delegateHttpCallBackString)replies.Add) })
+            {
+                part.updataHttpData();
+                part.updataHttpData();
+            }
+            Assert.Equal(new[] { "ok", "ok", "ok", "ok" }, replies);
+            Assert.Equal(new[] { "GET /login ", "GET /next sid=1;", "GET /other ", "POST /post " }, heard);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("GAME_SERVER", null);
+            Environment.SetEnvironmentVariable("GAME_ONLINE", "0");
+            listener.Stop();
+        }
     }
 }

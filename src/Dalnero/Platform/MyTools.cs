@@ -80,7 +80,7 @@ public static class MyTools
 
 		try{
 			
-			resT = System.Convert.ToSingle(strnum);
+			resT = System.Convert.ToSingle(strnum, System.Globalization.CultureInfo.InvariantCulture);
 			
 		}catch(Exception e){
 			
@@ -102,7 +102,7 @@ public static class MyTools
 		
 		try{
 			
-			resT = System.Convert.ToSingle(strnum);
+			resT = System.Convert.ToSingle(strnum, System.Globalization.CultureInfo.InvariantCulture);
 			
 		}catch(Exception e){
 			Debug.Log(strnum);
@@ -122,7 +122,7 @@ public static class MyTools
 		
 		try{
 			
-			resT = System.Convert.ToDouble(strnum);
+			resT = System.Convert.ToDouble(strnum, System.Globalization.CultureInfo.InvariantCulture);
 			
 		}catch(Exception e){
 			Debug.Log(strnum);
@@ -234,7 +234,12 @@ public static class MyTools
 
 		try{
 
-			stream.Read(read_bytes, 0, read_bytes.Length);
+			stream.Seek(0, SeekOrigin.Begin);
+			int read_count = 0;
+			int read_t;
+			while(read_count < read_bytes.Length && (read_t = stream.Read(read_bytes, read_count, read_bytes.Length - read_count)) > 0){
+				read_count += read_t;
+			}
 			stream.Seek(0, SeekOrigin.Begin);
 
 		}catch(System.Exception e){
