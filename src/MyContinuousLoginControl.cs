@@ -248,6 +248,10 @@ public class MyContinuousLoginControl : MonoBehaviour
                         saveEveryDayRewardTime(dateTime_str);
                     }
                 }
+                else
+                {
+                    saveEveryDayRewardTime(dateTime_str);
+                }
             }
             catch (Exception)
             {

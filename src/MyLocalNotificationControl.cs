@@ -17,7 +17,7 @@ public class MyLocalNotificationControl : MonoBehaviour {
 		JSONObject jsonSinameData = jsonTemp_TEST.GetField ("shoptext");
 		if (jsonSinameData != null && jsonSinameData.type == JSONObject.Type.ARRAY) {
 			List<JSONObject> jsA = jsonSinameData.list;
-			for(int icc_i = 0, icc_count = jsA.Count; icc_i < icc_count; icc_i++){
+			for(int icc_i = 0, icc_count = Math.Min(jsA.Count, sinames.Length); icc_i < icc_count; icc_i++){
 				JSONObject sineimObj = jsA [icc_i].GetField ("siname");
 				sinames[icc_i] = sineimObj.str;
 			}
@@ -29,7 +29,7 @@ public class MyLocalNotificationControl : MonoBehaviour {
 		if (jsonOfflineReward != null && jsonOfflineReward.type == JSONObject.Type.ARRAY) {
 			List<JSONObject> jsA = jsonOfflineReward.list;
 			int lengthTag = jsA.Count;
-			for(int icc_i = 0, icc_count = lengthTag / 3; icc_i < icc_count; icc_i++){
+			for(int icc_i = 0, icc_count = Math.Min(lengthTag / 3, sinames.Length); icc_i < icc_count; icc_i++){
 				JSONObject timeH =	jsA[icc_i * 3];
 				JSONObject mMax = jsA[icc_i * 3 + 1];
 				JSONObject mMin = jsA[icc_i * 3 + 2];

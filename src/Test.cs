@@ -60,6 +60,8 @@ public class Test : MonoBehaviour {
 
   private IEnumerator ShareScreenShotToWeibo(int platform) {
 
+    // The file of an earlier capture is removed first, so that only this capture ends the wait.
+    File.Delete(GetDefaultFilePath() + STATISTIC_SCREENSHOT);
     Application.CaptureScreenshot(STATISTIC_SCREENSHOT);
 
     // Polls every 0.05 seconds until the screenshot exists under GetDefaultFilePath, because the

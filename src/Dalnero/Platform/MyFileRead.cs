@@ -70,8 +70,11 @@ namespace Dalnero.Platform{
 		public static byte[] readFullFileToBytes(string pathname)
 		{
 			byte[] fileinfo = null;
+			if(!File.Exists(pathname)){
+				return fileinfo;
+			}
 			try{
-				FileStream fs = new FileStream(pathname,FileMode.OpenOrCreate);
+				FileStream fs = new FileStream(pathname,FileMode.Open);
 				try{
 					BinaryReader bw = new BinaryReader (fs);
 					try{
