@@ -26,9 +26,8 @@ public static partial class MainScene
         GameObject camGo = Obj("Main Camera", shakeRoot, true, "MainCamera");
         camGo.transform.localPosition = new Vector3(0, 0, -10);
         Add<Camera>(camGo, c => c.orthographicSize = 9);
-        // tk2d's own size: CameraShaking pans within a fraction of it; small enough that the pan's first step (a whole frame's
-        // deltaTime, the tap having come before Update) cannot land on its target, where its next step would divide 0 by 0.
-        tk2dCamera tkCam = Add<tk2dCamera>(camGo, t => t.CameraSettings.orthographicSize = 1.5f);
+        // tk2d's own size, the camera's: CameraShaking pans within a fraction of it.
+        tk2dCamera tkCam = Add<tk2dCamera>(camGo, t => t.CameraSettings.orthographicSize = 9);
         tk2dUICamera touchCam = Add<tk2dUICamera>(camGo);
         Add<iTweenEvent>(shakeRoot, e => { e.tweenName = "ShakePosition"; e.amount = new Vector3(0.3f, 0.3f, 0); });
         Add<iTweenEvent>(shakeRoot, e => { e.tweenName = "ShakeRotation"; e.type = iTweenEvent.TweenType.ShakeRotation; e.amount = new Vector3(0, 0, 3); });

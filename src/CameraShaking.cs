@@ -128,6 +128,7 @@ public class CameraShaking : MonoBehaviour
 	/// </summary>
 	private void popupError()
 	{
+		chipsPos.Clear();
 		foreach (Cell item in linklist) 
 		{
 			chipsPos.Add(item.transform.position);//将走过的芯片的位置信息 传入 chipsPos
@@ -292,7 +293,7 @@ public class CameraShaking : MonoBehaviour
 
 		tkCameras.transform.position = new Vector3(
 						Mathf.Lerp (cameraPos.x, vec3.x, moveSpeed * Time.deltaTime), 
-						Mathf.Lerp(cameraPos.y,vec3.y,moveSpeed * (distanceY/distanceX) * Time.deltaTime),
+						Mathf.Lerp(cameraPos.y,vec3.y,moveSpeed * (distanceX > 0 ? distanceY/distanceX : 1) * Time.deltaTime),
 						cameraPos.z);
 		
 		if(resetCamera)
