@@ -340,6 +340,7 @@ public sealed class Main : MonoBehaviour
 	}
 
 	private Dalnero.Platform.MyEncryptInt goldAdd;
+	private int goldPaid;	// 本局已存入的金币
 
 	public Dalnero.Platform.MyEncryptInt GoldAdd {
 		get {
@@ -1185,7 +1186,8 @@ public sealed class Main : MonoBehaviour
 			allAddGold +=timecount/3;
 		}
 		
-		ShopControl.GameGold.addData(allAddGold);
+		ShopControl.GameGold.addData(allAddGold - goldPaid);
+		goldPaid = allAddGold;
 		ShopControl.saveGameMoney();
 		guiPlayedTime.Text = ""+timecount;
 		guiGold.Text = allAddGold+"";

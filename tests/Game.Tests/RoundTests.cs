@@ -217,7 +217,7 @@ public class RoundTests
             int gold2 = int.Parse(Regex.Match(o, "gold \"(\\d+)\"").Groups[1].Value);
             o = g.Do("click pnStatistic/shop\nshow");
             int coin = int.Parse(Regex.Match(o, "coin \"(\\d+)\"").Groups[1].Value);
-            Assert.InRange(coin, 500 - 200 + gold2, 399); // the 500 the player had, less the rebirth, plus what the round earned
+            Assert.Equal(500 - 200 + gold2, coin); // the 500 the player had, less the rebirth, plus what the round earned, paid once
 
             // Back to the menu, and a round started there offers the first price again.
             g.Do("click Panel 1/close\nclick pnStatistic/quit");
