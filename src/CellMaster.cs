@@ -607,6 +607,18 @@ public sealed class CellMaster : MonoBehaviour
         }
     }
 
+    //放回没有消除的组内方块
+    private void releaseGroup(LinkedList<Cell> list)
+    {
+        foreach (Cell cell in list)
+        {
+            cell.freezeLocation = false;
+            cell.freezeColor = false;
+            cell.Z = 0;
+            cellMatrix[cell.RowIndex, cell.ColIndex] = cell;
+        }
+    }
+
     //收集与专递进来的cell相连的方块
     private void checkLink(Cell cell)
     {
@@ -821,13 +833,16 @@ public sealed class CellMaster : MonoBehaviour
 						tutorialsShowType = 2;
                         // 游戏结束
 						if (Main.Instance.IsNowEnd == true ) {
+							releaseGroup(group);
 							return;
 						}
 						if (Main.Instance.curNum - group.Count < 0) {
+							releaseGroup(group);
 							return;
 						}
 						if (typeID != tutorialsTaskType || group.Count > tutorialsTaskNum) {
 							
+							releaseGroup(group);
 							return;
 						}
 					} 

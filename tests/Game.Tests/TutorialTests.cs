@@ -29,6 +29,15 @@ public class TutorialTests
     }
 
     [Fact]
+    public void TapOnAShapeTheTaskDoesNotAskForLeavesItOnTheBoard()
+    {
+        string[] s = Harness.Play("run 10\nclick start\nrun 5\n" + Pages + "run 18\ntap 0 5\nrun 2\nshow\ntap 0 1\nshow\nquit").Split("> show");
+        Assert.Contains("row 00 .R..BBB.", s[2]); // the blue shape: not the task's colour, so nothing happens to it
+        Assert.Contains("row 00 ....BBB.", s[3]);
+        Assert.Contains("wish R 1", s[3]);
+    }
+
+    [Fact]
     public void SettingsSwitchBringsTheTutorialBack()
     {
         string data = Harness.TempDir();
