@@ -10,7 +10,7 @@ public static class UnityExtend
 		t.localScale 			= Vector3.one;
 	}
 
-	public static void AddY(this Vector3 v, float increase)
+	public static void AddY(this ref Vector3 v, float increase)
 	{
 		v.y	+= increase;
 	}
