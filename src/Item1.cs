@@ -48,7 +48,7 @@ public class Item1 : Item
 
     public void collideCell(Cell cell, float dir)
     {
-        if (!cell.Stable && !cell.DeathLock)
+        if (!cell.Stable || cell.DeathLock)
         {
             return;
         }

@@ -126,7 +126,7 @@ public class Item3 : Item
                 break;
             case 2:
                 animator.SetTrigger("hurt_fa2");
-                force.Set(Random.Range(0.5f, 1.5f), Random.Range(-0.5f, -0.5f));
+                force.Set(Random.Range(0.5f, 1.5f), Random.Range(-0.5f, 0.5f));
                 break;
             case 3:
                 animator.SetTrigger("hurt_fa3");

@@ -65,7 +65,7 @@ public class SkillCastModel : MonoBehaviour {
         }        
         whenCast = Time.realtimeSinceStartup;
         skill.FillAmount = 0;
-        StartCoroutine(cooldown());
+        StartCoroutine(cooldown(skill));
     }
 
     public IEnumerator cooldown(dfSprite skill)

@@ -213,7 +213,7 @@ public class TutorialMaster : MonoBehaviour {
 	//手指监听是否点击了bg
 	void quitTutorials(){
 		if (Input.touchCount > 0 ) {
-						for (int i = 0; i < Input.touchCount; i++) {
+						for (int i = 0; i < Input.touchCount && quitTutorial; i++) {
 								Collider2D collider2D = Physics2D.OverlapPoint (Camera.main.ScreenToWorldPoint (Input.GetTouch (i).position));
 								if (collider2D != null && collider2D.gameObject.name == "tutorialBG") {
 									nextMainSteps();
@@ -224,7 +224,7 @@ public class TutorialMaster : MonoBehaviour {
 						}
 		//鼠标监听是否点击了bg
 		Collider2D collider2D2 = null;
-		if (Input.GetMouseButtonDown (0)) {
+		if (quitTutorial && Input.GetMouseButtonDown (0)) {
 				collider2D2 = Physics2D.OverlapPoint (Camera.main.ScreenToWorldPoint (Input.mousePosition)); }
 		
 		
