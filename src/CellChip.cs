@@ -9,6 +9,7 @@ public sealed class CellChip : MonoBehaviour
 	public float lifetime = 5;
 
 	float lifetimeClock = 0;
+	bool raised = false;
 
 	CellChipFX master;
 	
@@ -51,6 +52,7 @@ public sealed class CellChip : MonoBehaviour
 			{
 				tk2ds[i].SortingOrder += 500;
 			}
+			raised = true;
 		}
 
 		lifetimeClock = 0;
@@ -64,6 +66,15 @@ public sealed class CellChip : MonoBehaviour
 			Transform c = t.GetChild(i);
 			c.localPosition = Vector3.zero;
 			c.localRotation = Quaternion.identity;
+		}
+
+		if (raised)
+		{
+			foreach (tk2dSprite s in GetComponentsInChildren<tk2dSprite>())
+			{
+				s.SortingOrder -= 500;
+			}
+			raised = false;
 		}
 		
 		if (master != null)

@@ -32,7 +32,9 @@ public sealed class CellChipFX : MonoBehaviour {
     private CellChip makeOne(int index) {
         GameObject go = GameObject.Instantiate(prefabCellChips[index]) as GameObject;
         go.transform.parent = transform;
-        return go.GetComponent<CellChip>();
+        CellChip chip = go.GetComponent<CellChip>();
+        chip.id = index;
+        return chip;
     }
 
     // group 是一群小方塊
@@ -81,7 +83,7 @@ public sealed class CellChipFX : MonoBehaviour {
 
     public void hide(CellChip chip) {
         chip.gameObject.SetActive(false);
-        pool[0].AddLast(chip);
+        pool[chip.id].AddLast(chip);
     }
 
     public void reset() {

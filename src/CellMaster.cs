@@ -71,6 +71,7 @@ public sealed class CellMaster : MonoBehaviour
 	
 	
     public float itemIncreaseRatio;
+    private float itemIncreaseRatioStart;
     public float itemIncreaseRatioAcce;
     public float[] itemTypeRatios;
     private float itemProduceRatio;
@@ -148,6 +149,7 @@ public sealed class CellMaster : MonoBehaviour
     private void Start()
     {
         itemDataInit();
+        itemIncreaseRatioStart = itemIncreaseRatio;
 		
 		fla = GameObject.Find("tutorials").GetComponent<TutorialMaster>();
 		
@@ -194,6 +196,7 @@ public sealed class CellMaster : MonoBehaviour
         produceEnable = true;
         produceClock = 10000;
         itemProduceRatio = 0;
+        itemIncreaseRatio = itemIncreaseRatioStart;
         itemList.Clear();
 		
 		
@@ -515,8 +518,8 @@ public sealed class CellMaster : MonoBehaviour
         float h = cellSize * 0.5f;
         p.x += h;
         p.y += h;
-        int x = (int)(p.y / cellSize);
-        int y = (int)(p.x / cellSize);
+        int x = Mathf.FloorToInt(p.y / cellSize);
+        int y = Mathf.FloorToInt(p.x / cellSize);
         if (y >= 0 && y < totalCol && x >= 0 && x < totalRow)
         {
             return cellMatrix[x, y];

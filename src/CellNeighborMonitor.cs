@@ -34,6 +34,7 @@ public sealed class CellNeighborMonitor : MonoBehaviour
 
     private void OnTriggerExit2D(Collider2D other)
     {
-        host.storeNeighbor(this.neighborIndex, null);
+        if (host.storeNeiCells[this.neighborIndex] == other.transform.parent.GetComponent<Cell>())
+            host.storeNeighbor(this.neighborIndex, null);
     }
 }
