@@ -19,10 +19,7 @@ public sealed class Server : IDisposable
     {
         foreach (string f in Directory.GetFiles(Path.Combine(Harness.Root, "stubs", "Server", "data"))) File.Copy(f, Path.Combine(DataDir, Path.GetFileName(f)));
         if (prepare != null) prepare(DataDir);
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        Url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
+        Url = Harness.FreeUrl();
         string dll = Harness.Built("stubs/Server", "Server.dll");
         var info = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, UseShellExecute = false };
         info.ArgumentList.Add(dll); info.ArgumentList.Add(DataDir);
@@ -64,6 +61,16 @@ public static class Harness
             if (shared == null) { shared = new Server(); AppDomain.CurrentDomain.ProcessExit += (s, e) => shared.Dispose(); }
             return shared;
         }
+    }
+
+    // The URL of a local port that nothing listens on now.
+    public static string FreeUrl()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return "http://127.0.0.1:" + port;
     }
 
     public static string TempDir()

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using Dalnero.Platform;
 using Dalnero.Platform.Dalnero.Platform.myhttppart;
 using UnityEngine;
@@ -186,10 +185,7 @@ public class RulesTests : IDisposable
     [Fact]
     public void Http_ASessionCookieGoesBackToItsHostOnly_WithoutItsAttributes_AndAPostWithoutBodyIsSent()
     {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        string url = "http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/";
-        l.Stop();
+        string url = Harness.FreeUrl() + "/";
         var heard = new List<string>();
         var listener = new HttpListener();
         listener.Prefixes.Add(url);
