@@ -9,18 +9,18 @@ public class ButtonMethd : MonoBehaviour
     GameObject backSprit1, backSprit2;
     GameObject uiCamera;
     string sceneName;
-    private static ButtonMethd instanceMyHttpControl;
+    private static ButtonMethd instanceButtonMethd;
     objectAlpha objAlpha;
     void Awake()
     {
-		instanceMyHttpControl	= this;
+		instanceButtonMethd	= this;
         objAlpha = GameObject.Find("loadPrefab").GetComponent<objectAlpha>();
         objAlpha.enabled = false;
     }
 
     void OnDestroy()
     {
-		instanceMyHttpControl	= null;
+		instanceButtonMethd	= null;
         Debug.Log("buttonMethd has been destroied");
 
     }
@@ -47,6 +47,6 @@ public class ButtonMethd : MonoBehaviour
     }
 	public static ButtonMethd share()
 	{
-		return instanceMyHttpControl;
+		return instanceButtonMethd;
 	}
 }
