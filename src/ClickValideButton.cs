@@ -150,11 +150,11 @@ public class ClickValideButton : MonoBehaviour
 
     private void downloadAdvancedVersion()
     {
-        string jsonString			= GameConfigInfo.ConfigDownloadGameURL;
+        string url			= GameConfigInfo.ConfigDownloadGameURL;
 
-        if (!string.IsNullOrEmpty(jsonString) && jsonString.Length > 0)
+        if (!string.IsNullOrEmpty(url) && url.Length > 0)
         {
-            Application.OpenURL(jsonString);
+            Application.OpenURL(url);
         }
 
         if (toBeClosed != null)
