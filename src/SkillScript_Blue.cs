@@ -56,8 +56,7 @@ public class SkillScript_Blue : Skills {
     {
         if (cdSkill != null)
         {
-            float cdPro = cdSkill.CountDownPro();
-            return cdPro;
+            return cdSkill.CountDownPro();
         }
         else
         {

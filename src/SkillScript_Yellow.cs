@@ -53,8 +53,7 @@ public class SkillScript_Yellow : Skills {
     {
         if (cdSkill != null)
         {
-            float cdPro = cdSkill.CountDownPro();
-            return cdPro;
+            return cdSkill.CountDownPro();
         }
         else
         {
