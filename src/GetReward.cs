@@ -79,8 +79,8 @@ public class GetReward : MonoBehaviour {
     
     hoverTime = Time.realtimeSinceStartup;
     if (hoverTime - startTime > 0.05f) {
-      int a = int.Parse (this.name.Substring (this.name.Length - 1, 1))-1;
-      JSONObject reward = MyContinuousLoginControl.showReward (a);
+      int dayIndex = int.Parse (this.name.Substring (this.name.Length - 1, 1))-1;
+      JSONObject reward = MyContinuousLoginControl.showReward (dayIndex);
       if (reward == null) {
         return;
       }
