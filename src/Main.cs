@@ -248,13 +248,13 @@ public sealed class Main : MonoBehaviour
 			
 			if(res_friend1pro!=null)
 			{
-				rebirthFriendPro=(float)res_friend1pro.f;
+				rebirthFriendPro=res_friend1pro.f;
 			}
 			
 			
 			if(res_showreibrth!=null)
 			{
-				rebirthShowPro=(float)res_showreibrth.f;
+				rebirthShowPro=res_showreibrth.f;
 			}
 			
 
