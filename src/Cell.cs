@@ -162,7 +162,7 @@ public sealed class Cell : MonoBehaviour {
         curMoveSpeed = moveSpeed;
 
         if (CellMaster.Instance.IsTutorialsING)
-            curMoveSpeed *= 0.4f;
+            curMoveSpeed *= CellMaster.celldownSpeedPro;
 
         isTemp = false;
 
