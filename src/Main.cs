@@ -517,7 +517,7 @@ public sealed class Main : MonoBehaviour
 		bool isTutorialsTask = CellMaster.Instance.isTutorialsTask();
 		if (isTutorialsTask)
 		{
-			curType = 0;
+			curType = CellMaster.tutorialsTaskType;
 		}
 	
 		System.Array.Clear(subType, 0, 4);
@@ -538,7 +538,7 @@ public sealed class Main : MonoBehaviour
 		
 		if (isTutorialsTask)
 		{
-			curNum = 3;
+			curNum = CellMaster.tutorialsTaskNum;
 		}
 	
 		curNumTotalReverse 			= 1f/curNum;
