@@ -71,7 +71,7 @@ public class BackDataControl : MonoBehaviour {
     Dalnero.Platform.SaveUserData.SaveString(saveKey_lastOpenGameTime,
       System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"));
 
-    string lll = Dalnero.Platform.SaveUserData.ReadString(saveKey_lastOpenGameTime);
+    string savedOpenGameTime = Dalnero.Platform.SaveUserData.ReadString(saveKey_lastOpenGameTime);
 
   }
 

@@ -86,15 +86,15 @@ public class MyADControl : MonoBehaviour {
   private void FunctionIOSADCallback(string str_) {
     ADCallbackType callbackType = ADCallbackType.callback_type_noopen;
     if (string.IsNullOrEmpty(str_) == false) {
-      int ccable = 0;
+      int callbackCode = 0;
       try {
-        ccable = System.Convert.ToInt32(str_);
+        callbackCode = System.Convert.ToInt32(str_);
       } catch (System.Exception ex) {
         Debug.Log(str_ + "  " + ex);
       }
-      // A string that cannot be parsed leaves ccable at 0, which gives callback_type_noopen. The
-      // string "2" gives callback_type_completed and pays the reward.
-      callbackType = (ADCallbackType)ccable;
+      // A string that cannot be parsed leaves callbackCode at 0, which gives callback_type_noopen.
+      // The string "2" gives callback_type_completed and pays the reward.
+      callbackType = (ADCallbackType)callbackCode;
       if (callbackType == ADCallbackType.callback_type_completed
         || callbackType == ADCallbackType.callback_type_diddownload) {
         int nowReward = ShopControl.AdShowRewardGold.readDataEncrypt();

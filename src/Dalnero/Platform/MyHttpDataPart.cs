@@ -131,11 +131,11 @@ namespace Dalnero.Platform
                 if (cookieDictionary != null && cookieDictionary.ContainsKey(host))
                 {
                     Dictionary<string, string> hostcookies = cookieDictionary[host];
-                    foreach (string tempurl in hostcookies.Keys)
+                    foreach (string tempcookiename in hostcookies.Keys)
                     {
-                        tempcookiestr += tempurl;
+                        tempcookiestr += tempcookiename;
                         tempcookiestr += "=";
-                        tempcookiestr += hostcookies[tempurl];
+                        tempcookiestr += hostcookies[tempcookiename];
                         tempcookiestr += ";";
                     }
                 }
