@@ -87,8 +87,7 @@ public class BackDataControl : MonoBehaviour {
     lastGameTime = now;
     // Example: curGameTime is 40 with the checkpoint at 100 s; at 120 s this gives 60, which
     // replaces the saved session length.
-    float cnow = lastCurGameTime + dv;
-    curGameTime = cnow;
+    curGameTime = lastCurGameTime + dv;
 
     Dalnero.Platform.SaveUserData.SaveFloat(saveKey_lastGameLength, curGameTime);
   }

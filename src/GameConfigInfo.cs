@@ -71,7 +71,6 @@ public class GameConfigInfo : MonoBehaviour {
     // The timestamp has 21 digits, and a random number from 0 to 9999999 is appended to it, so the
     // ID is 22 to 28 digits long.
     string str = System.DateTime.Now.ToString("yyyyMMddHHmmssfffffff");
-    string n = str + UnityEngine.Random.Range(0, 10000000);
-    return n;
+    return str + UnityEngine.Random.Range(0, 10000000);
   }
 }

@@ -293,8 +293,7 @@ public class MyContinuousLoginControl : MonoBehaviour
     }
     private string readEveryDayRewardTime()
     {
-        string strV = SaveUserData.ReadString(mcc_key_evenyDayRewardKey);
-        return strV;
+        return SaveUserData.ReadString(mcc_key_evenyDayRewardKey);
     }
     private static void saveLastLoginTime(string str_)
     {
@@ -302,8 +301,7 @@ public class MyContinuousLoginControl : MonoBehaviour
     }
     private string readLastLoginTime()
     {
-        string strV = SaveUserData.ReadString(mcc_key_saveLastLoginTime);
-        return strV;
+        return SaveUserData.ReadString(mcc_key_saveLastLoginTime);
     }
     private static void saveTimeOffset(int offset_)
     {

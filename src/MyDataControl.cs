@@ -45,8 +45,7 @@ public class MyDataControl : MonoBehaviour {
     {
         JSONObject mydatatoserverJSON = new JSONObject();
 
-        string ret = null;
-        return ret;
+        return null;
     }
     void DataFromString()
     {

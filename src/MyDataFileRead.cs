@@ -47,8 +47,7 @@ public class MyDataFileRead
     private static string readStreamingAssetsFileOther()
     {
         string datapath = Dalnero.Platform.MyFileRead.getFullFilePathStreamingAssets(file_encrypt_name);
-        string temp = Dalnero.Platform.MyFileRead.readFullFileToString(datapath);
-        return temp;
+        return Dalnero.Platform.MyFileRead.readFullFileToString(datapath);
     }
 
     /// <summary>

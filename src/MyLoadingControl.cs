@@ -25,9 +25,8 @@ public class MyLoadingControl : MonoBehaviour
     /// <param name="loadState_">场景类型</param>
     public void toNextScene(eLoading loadState_)
     {
-        GameObject target = (GameObject)GameObject.Instantiate(Loading_Layer);
-        string level = loadingName(loadState_);
-        async = Application.LoadLevelAsync(level);
+        GameObject.Instantiate(Loading_Layer);
+        async = Application.LoadLevelAsync(loadingName(loadState_));
     }
     /// <summary>
     /// 场景名字

@@ -13,28 +13,20 @@ namespace Dalnero.Platform{
 		//得到版本文件夹里的读取地址，WWW类需要该格式
 		public static string creatFullFilePathWWW(string filename){
 			
-			string filePath = "jar:file://" + Application.dataPath + "!/assets/"+ filename;
-			
-			return filePath;
+			return "jar:file://" + Application.dataPath + "!/assets/"+ filename;
 		}
 		
 		//读取工程下streaming asset内文件的路径
 		public static string getFullFilePathStreamingAssets(string filename){
 			
-			string filePath = "jar:file://" + Application.dataPath + "!/assets/"+ filename;
-			
-			return filePath;
+			return "jar:file://" + Application.dataPath + "!/assets/"+ filename;
 		}
 		
 		//读取版本测试文件下的路径，用于版本测试的资源读取，unity播放器中的索引路径及其他读取路径
 		//池中常用
 		public static string getFullFilePathPersistentData(string filename){
 			
-			string filepath;
-			
-			filepath = Application.persistentDataPath;
-			
-			return filepath + "//" + filename;
+			return Application.persistentDataPath + "//" + filename;
 			
 			
 		}

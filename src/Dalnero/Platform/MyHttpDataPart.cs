@@ -307,13 +307,12 @@ namespace Dalnero.Platform
             /// <param name="responseHeadersDic">返回信件头</param>
             private void readCookie(Dictionary<string, string> responseHeadersDic)
             {
-                Dictionary<string, string> resQ = responseHeadersDic;
-                foreach (string resip in resQ.Keys)
+                foreach (string resip in responseHeadersDic.Keys)
                 {
                     if (resip.Equals("SET-COOKIE"))
                     {
                         // name=value; 其后为Path、Expires等属性
-                        string tempcookiestr = resQ["SET-COOKIE"];
+                        string tempcookiestr = responseHeadersDic["SET-COOKIE"];
                         int tempeqindex = tempcookiestr.IndexOf("=");
                         if (tempeqindex > 0)
                         {

@@ -141,9 +141,7 @@ public static class MyTools
 		
 		if(string.IsNullOrEmpty(strs)) return null;
 		
-		string[] res = strs.Split(new char[]{','});
-		
-		return res;
+		return strs.Split(new char[]{','});
 		
 	}
 	
@@ -309,10 +307,8 @@ public static class MyTools
 
 
 	public static string bytes16ToString(byte[] bs) {
-		byte[] bytes = bs;
-
 		StringBuilder md5String = new StringBuilder();
-		foreach (byte val in bytes) {
+		foreach (byte val in bs) {
 			md5String.Append(val.ToString("x2"));
 		}
 		return md5String.ToString();

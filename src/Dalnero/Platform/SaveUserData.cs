@@ -18,8 +18,7 @@ public static class SaveUserData
 
 			string Jsonstr = userReadString(userid,key);
 
-			JSONObject resJson = new JSONObject(Jsonstr, -2, false, false);
-			return resJson;
+			return new JSONObject(Jsonstr, -2, false, false);
 		}
 
 		public static void userSaveInt(string userid, string key, int data){
@@ -39,9 +38,7 @@ public static class SaveUserData
 			
 			string str_key = key + string.Empty + userid;
 			
-			int resInt = PlayerPrefs.GetInt(str_key,defaultValue);
-			
-			return resInt;
+			return PlayerPrefs.GetInt(str_key,defaultValue);
 		}
 		
 		public static int userReadInt(string userid,string key ){
@@ -65,9 +62,7 @@ public static class SaveUserData
 
 			string str_key = key + string.Empty + userid;
 			
-			float resFloat = PlayerPrefs.GetFloat(str_key,defaultValue);
-			
-			return resFloat;
+			return PlayerPrefs.GetFloat(str_key,defaultValue);
 		}
 		
 		public static float userReadFloat(string userid,string key ){
@@ -95,9 +90,7 @@ public static class SaveUserData
 			
 			string str_key = key + string.Empty + userid;
 			
-			string resStr = PlayerPrefs.GetString(str_key,defaultValue);
-			
-			return resStr;
+			return PlayerPrefs.GetString(str_key,defaultValue);
 		}
 		
 		public static string userReadString(string userid,string key){

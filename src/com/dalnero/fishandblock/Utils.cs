@@ -152,9 +152,7 @@ namespace com.dalnero.fishandblock
 			string date = System.DateTime.Now.ToString ("yyyy-MM-dd-hh-mm-ss-fffffff");
 			int random = Random.Range (100000, 99999999);
 
-			string phoneId = date + "dalnero" + random;
-			
-			return phoneId;
+			return date + "dalnero" + random;
 			
 		}
 
