@@ -45,7 +45,7 @@ public class GameVer : MonoBehaviour {
       StartCoroutine(updataServerVerState());
     }
     else {
-      verState = (GameVerState)SaveUserData.ReadInt(key_saveLastVer, 1);
+      verState = (GameVerState)SaveUserData.ReadInt(key_saveLastVer, (int)GameVerState.VER_STATE_OFFLine);
       isLogicEnd = true;
     }
 	}
